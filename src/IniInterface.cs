@@ -23,13 +23,13 @@ namespace JS_Visual_Programmer
         ///段落名称
         ///键值
         ///对应文件路径
-        public static string ReadIniFile(string section, string key, string path)
+        public static string ReadIniFile(string section, string key, string path, string def = "")
         {
             Byte[] Buffer = new Byte[1024];
             // The return value counts bytes written, excluding the terminating null, so only that
             // prefix is decoded; values longer than 1023 bytes come back truncated, and a missing
-            // key yields the empty default.
-            int length = GetPrivateProfileString(section, key, "", Buffer, 1024, path);
+            // key yields the default (empty unless given).
+            int length = GetPrivateProfileString(section, key, def, Buffer, 1024, path);
             // Encoding.Default is the system ANSI code page, matching the bytes the ANSI entry
             // point returns.
             return Encoding.Default.GetString(Buffer, 0, length);
@@ -70,6 +70,36 @@ namespace JS_Visual_Programmer
         {
             // A null key tells the API to remove the whole section with all its keys.
             WritePrivateProfileString(section, null, null, path);
+        }
+    }
+
+    /// <summary>
+    /// IniInterface bound to one file, as FileOperation uses it: a missing key reads as the
+    /// default, and a null default reads as "" as the profile function gives it.
+    /// </summary>
+    public class IniFileOperate : IniInterface
+    {
+        private readonly string path;
+
+        public IniFileOperate(string path)
+        {
+            this.path = path;
+        }
+
+        public string ReadString(string section, string key, string def)
+        {
+            return ReadIniFile(section, key, path, def ?? "");
+        }
+
+        public int ReadInteger(string section, string key, int def)
+        {
+            int value;
+            return int.TryParse(ReadString(section, key, null), out value) ? value : def;
+        }
+
+        public void WriteString(string section, string key, string value)
+        {
+            Ini_Write(section, key, value, path);
         }
     }
 }

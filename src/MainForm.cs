@@ -762,7 +762,7 @@ namespace JS_Visual_Programmer
         private Thread DownloadThread;                  //下载线程
         private SelectBurn selectBurn;                  //当前烧录设备
         private TYPE_ENUM_PROGRAMMER_WORK_STATUS[] WorkModeTable; //工作状态表
-        public bool Versions;                           //开发版/量产版
+        public static bool Versions;                    //开发版/量产版
         public string config_chip_core;                 //芯片内核名称
         public TYPE_ENUM_CHIP_CORE chip_core_type;      //芯片内核类型
         private ushort bin_file_nvr_len;                //Nvr段长度
