@@ -1,0 +1,27 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using JS_Visual_Programmer;
+using Xunit;
+
+namespace JS_Visual_Programmer.Tests
+{
+    public class MainFormTests
+    {
+        [Fact]
+        public void StartShowsChipListsAndConnectsToTheProgrammer()
+        {
+            using (MainForm form = Harness.Start())
+            {
+                Assert.Equal("CORTEX-M0", form.comboBox_chip_core_sel.Text);
+                Assert.Equal(new object[] { "TS32FX", "JS32L011" }, form.comboBox_chip_series_sel.Items.Cast<object>().ToArray());
+                Assert.Equal("TS32FX", form.comboBox_chip_series_sel.Text);
+                ComboBox models = Harness.Field<ComboBox>(form, "comboBox_chip_sel");
+                Assert.Equal(new object[] { "TS32F020A", "TS32F020B" }, models.Items.Cast<object>().ToArray());
+                Assert.Equal(0x1001u, form.GetCurChipID());
+                Assert.Equal(Color.Green, form.led1.Color1);
+                Assert.Equal("量产烧录工具 V1.1.0-20230220", form.Text);
+            }
+        }
+    }
+}
