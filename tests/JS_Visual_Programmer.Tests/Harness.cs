@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -69,19 +70,21 @@ namespace JS_Visual_Programmer.Tests
         }
 
         /// <summary>
-        /// Runs action (a click that opens modal windows); each window it opens is handed to
-        /// onWindow, which must close it. Returns the windows' titles and texts, in order.
+        /// Runs action (a click that opens modal windows); each window it opens is handed once to
+        /// onWindow, which must close it, through BeginInvoke where that opens another. Returns
+        /// each window's title and message box text, one line each.
         /// </summary>
         public static string Modal(Action action, Action<Form> onWindow)
         {
             StringBuilder seen = new StringBuilder();
-            Form[] before = Application.OpenForms.Cast<Form>().ToArray();
+            List<Form> handled = Application.OpenForms.Cast<Form>().ToList();
             Timer timer = new Timer();
             timer.Interval = 100;
             timer.Tick += delegate
             {
-                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => !before.Contains(f) && f.Visible);
+                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => !handled.Contains(f) && f.Visible);
                 if (top == null) return;
+                handled.Add(top);
                 seen.Append(top.Text).Append('|').Append(MessageText(top)).Append('\n');
                 onWindow(top);
             };
