@@ -639,11 +639,12 @@ namespace JS_Visual_Programmer
                 }
 
                 int c1 = (c >= 0x400) ? 0x400 : c;
-                int k;
+                // The chunk count is taken before the loop, which shrinks c1.
+                int k, chunks = (c1 + 55) / 56;
                 // 56-byte chunks, as in this example: 1024 bytes gives (1024+55)/56 = 19 chunks,
                 // 18 of 56 bytes and a last one of 16 bytes. cnt is assumed to be the real length
                 // of databuf.
-                for (k = 0; k < ((c1 + 55) / 56); k++)
+                for (k = 0; k < chunks; k++)
                 {
                     int c2 = (c1 >= 56) ? 56 : c1;
                     Array.Copy(databuf, k * 56 + j * 0x400, iobuf, 0, c2);
@@ -692,8 +693,9 @@ namespace JS_Visual_Programmer
                 }
 
                 int c1 = (c >= 0x400) ? 0x400 : c;
-                int k;
-                for (k = 0; k < ((c1 + 55) / 56); k++)
+                // The chunk count is taken before the loop, which shrinks c1.
+                int k, chunks = (c1 + 55) / 56;
+                for (k = 0; k < chunks; k++)
                 {
                     int c2 = (c1 >= 56) ? 56 : c1;
 
