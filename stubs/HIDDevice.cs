@@ -29,7 +29,7 @@ namespace JS_Visual_Programmer
 
         public const uint PROGRAMMER_ID = 0x4A530001;
         public const uint FIRMWARE_VERSION = 0x00020101;
-        public const uint IDCODE = 0x0BB11477;
+        public static uint IDCODE = 0x0BB11477;                         // a test may set another target
         private const uint DHCSR = 0xE000EDF0;
         private const uint S_HALT_REGRDY = (1 << 17) | (1 << 16);
 
