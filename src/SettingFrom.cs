@@ -722,6 +722,9 @@ namespace JS_Visual_Programmer
             this.comboBox_SuperDownload.Name = "comboBox_SuperDownload";
             this.comboBox_SuperDownload.Size = new System.Drawing.Size(106, 20);
             this.comboBox_SuperDownload.TabIndex = 23;
+            this.comboBox_SuperDownload.SelectedIndexChanged += new System.EventHandler(this.comboBox_SuperDownload_SelectedIndexChanged);
+            this.comboBox_SuperDownload.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.comboBox_SuperDownload_KeyPress);
+            this.comboBox_SuperDownload.MouseDown += new System.Windows.Forms.MouseEventHandler(this.comboBox_SuperDownload_MouseDown);
             // 
             // label1
             // 
