@@ -63,11 +63,24 @@ namespace JS_Visual_Programmer.Tests
         }
 
         [Fact]
-        public void MessageBoxIsClearedAndEmptyOneIsNotSaved()
+        public void MessageBoxIsSavedToATextFileAndCleared()
         {
             using (MainForm form = Harness.Start())
             {
-                Assert.NotEqual("", Harness.Messages(form));
+                string path = Path.Combine(Harness.Dir, "messages.txt");
+                File.Delete(path);
+                string text = Harness.Messages(form);
+                Assert.NotEqual("", text);
+                // The save dialog: its file name box is the combo box left empty.
+                Harness.Modal(Harness.Field<Button>(form, "button_SaveText").PerformClick, w =>
+                {
+                    Control[] all = w.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).ToArray();
+                    all.OfType<ComboBox>().First(c => c.Text == "").Text = path;
+                    w.BeginInvoke((MethodInvoker)all.OfType<Button>().First(b => b.Text == "Save").PerformClick);
+                });
+                Assert.Equal(text, File.ReadAllText(path));
+                Assert.EndsWith("数据保存成功！\r\n", Harness.Messages(form));
+
                 Harness.Field<Button>(form, "button_ClearText").PerformClick();
                 Assert.Equal("", Harness.Messages(form));
                 string seen = Harness.Modal(Harness.Field<Button>(form, "button_SaveText").PerformClick, w => w.Close());
