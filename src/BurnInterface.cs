@@ -136,7 +136,7 @@ namespace JS_Visual_Programmer
                 {
                     total_len += file.Value.Length;
                 }
-                Print(0);
+                CoursePrint(0);
                 try
                 {
                     bool ok;
@@ -149,13 +149,13 @@ namespace JS_Visual_Programmer
                     }
                     if (ok && type != TYPE_DOWNLOADE.Version)
                     {
-                        Print(100);
-                        Print(type == TYPE_DOWNLOADE.BOOT ? "固件升级成功！\r\n" : "下载成功！\r\n");
+                        CoursePrint(100);
+                        TextPrint(type == TYPE_DOWNLOADE.BOOT ? "固件升级成功！\r\n" : "下载成功！\r\n");
                     }
                 }
                 catch (Cancelled)
                 {
-                    Print("下载已取消！\r\n");
+                    TextPrint("下载已取消！\r\n");
                 }
                 SwitchWorkStatus(false);
             }
@@ -166,7 +166,7 @@ namespace JS_Visual_Programmer
             UInt32 id = 0, version = 0;
             if (!dap.FlashInit(ref id, ref version))
             {
-                Print("读取固件版本失败！\r\n");
+                TextPrint("读取固件版本失败！\r\n");
                 return false;
             }
             if (UIVersionPrint != null)
@@ -181,7 +181,7 @@ namespace JS_Visual_Programmer
             UInt32 id = 0, version = 0;
             if (!dap.FlashInit(ref id, ref version))
             {
-                Print("烧录器初始化失败！\r\n");
+                TextPrint("烧录器初始化失败！\r\n");
                 return false;
             }
             KeyValuePair<uint, byte[]> table;
@@ -208,7 +208,7 @@ namespace JS_Visual_Programmer
         {
             if (!dap.BootPermissionGet())
             {
-                Print("烧录器进入Boot模式失败！\r\n");
+                TextPrint("烧录器进入Boot模式失败！\r\n");
                 return false;
             }
             if (!WriteFlash(TYPE_DOWNLOADE_FILE_INDEX.BOOT_FILE_DRIVER, 0))
@@ -217,7 +217,7 @@ namespace JS_Visual_Programmer
             }
             if (!dap.FlashUpdate(0))
             {
-                Print("启动新固件失败！\r\n");
+                TextPrint("启动新固件失败！\r\n");
                 return false;
             }
             return true;
@@ -237,7 +237,7 @@ namespace JS_Visual_Programmer
                 int count = Math.Min(255, (data.Length + SECTOR_SIZE - 1) / SECTOR_SIZE - sector);
                 if (!dap.FlashChipErase(addr + sector * SECTOR_SIZE, (byte)count))
                 {
-                    Print("擦除" + name + "失败！\r\n");
+                    TextPrint("擦除" + name + "失败！\r\n");
                     return false;
                 }
             }
@@ -248,7 +248,7 @@ namespace JS_Visual_Programmer
                 Array.Copy(data, offset, page, 0, page.Length);
                 if (!dap.FlashWritePage(page.Length, (UInt32)(addr + offset), page))
                 {
-                    Print("写入" + name + "失败！\r\n");
+                    TextPrint("写入" + name + "失败！\r\n");
                     return false;
                 }
                 Progress(page.Length);
@@ -256,7 +256,7 @@ namespace JS_Visual_Programmer
             UInt32 value = 0;
             if (data.Length > 0 && (!dap.FlashCrcVerify(addr, data.Length, ref value) || value != crc))
             {
-                Print("校验" + name + "失败！\r\n");
+                TextPrint("校验" + name + "失败！\r\n");
                 return false;
             }
             return true;
@@ -267,12 +267,12 @@ namespace JS_Visual_Programmer
             UInt32 id = 0, id0 = 0;
             if (!dap.CMSISDapInit(ref id, ref id0))
             {
-                Print(id != DAP_IDCODE ? "芯片IDCODE错误：0x" + id.ToString("X8") + "\r\n" : "连接芯片失败！\r\n");
+                TextPrint(id != DAP_IDCODE ? "芯片IDCODE错误：0x" + id.ToString("X8") + "\r\n" : "连接芯片失败！\r\n");
                 return false;
             }
             if (!dap.HaltCore())
             {
-                Print("芯片暂停失败！\r\n");
+                TextPrint("芯片暂停失败！\r\n");
                 return false;
             }
             // The code follows the driver in RAM, 4-byte aligned.
@@ -285,7 +285,7 @@ namespace JS_Visual_Programmer
             }
             if (!dap.Func(DAP_RAM_ADDR, code_addr, (uint)job_files[TYPE_DOWNLOADE_FILE_INDEX.DAP_FILE_CODE].Value.Length, 0))
             {
-                Print("启动Driver失败！\r\n");
+                TextPrint("启动Driver失败！\r\n");
                 return false;
             }
             return true;
@@ -305,7 +305,7 @@ namespace JS_Visual_Programmer
                 Array.Copy(data, offset, block, 0, block.Length);
                 if (!dap.MemWrite(block.Length, (UInt32)(addr + offset), block))
                 {
-                    Print("写入" + name + "失败！\r\n");
+                    TextPrint("写入" + name + "失败！\r\n");
                     return false;
                 }
                 Progress(block.Length);
@@ -313,7 +313,7 @@ namespace JS_Visual_Programmer
             byte[] back = new byte[data.Length];
             if (!dap.MemRead(back.Length, addr, back) || MainForm.emain.CRC32(back, 0, (uint)back.Length) != job_files[index].Key)
             {
-                Print("校验" + name + "失败！\r\n");
+                TextPrint("校验" + name + "失败！\r\n");
                 return false;
             }
             return true;
@@ -334,10 +334,10 @@ namespace JS_Visual_Programmer
         private void Progress(int length)
         {
             done_len += length;
-            Print((int)(done_len * 100 / total_len));
+            CoursePrint((int)(done_len * 100 / total_len));
         }
 
-        private void Print(string str)
+        private void TextPrint(string str)
         {
             if (UITextPrint != null)
             {
@@ -345,7 +345,7 @@ namespace JS_Visual_Programmer
             }
         }
 
-        private void Print(int value)
+        private void CoursePrint(int value)
         {
             if (UICoursePrint != null)
             {
