@@ -37,6 +37,23 @@ namespace JS_Visual_Programmer.Tests
         }
 
         [Fact]
+        public void DownloadErasesOldContentOfALargeImageInPieces()
+        {
+            using (MainForm form = Harness.Start())
+            {
+                // Old content everywhere; the code needs more sectors than one erase command takes.
+                for (int i = 0; i < HIDDevice.Storage.Length; i++) HIDDevice.Storage[i] = 0;
+                string bin = Harness.WriteBin("TS32F020A", 0x1001, 1536, 300 * 4096 + 100);
+                Harness.SelectBin(form, bin);
+                Button send = Harness.Field<Button>(form, "buttonSend");
+                send.PerformClick();
+                Assert.True(Harness.PumpUntil(() => Harness.Messages(form).Contains("下载成功！") && send.Text == "下载"), Harness.Messages(form));
+                byte[] data = File.ReadAllBytes(bin);
+                Assert.Equal(Harness.Slice(data, 16 + 1536, 300 * 4096 + 100), Harness.Slice(HIDDevice.Storage, 0x7000, 300 * 4096 + 100));
+            }
+        }
+
+        [Fact]
         public void GetVersionShowsTheProgrammerFirmwareVersion()
         {
             using (MainForm form = Harness.Start())

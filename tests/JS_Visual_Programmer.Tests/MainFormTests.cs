@@ -23,5 +23,13 @@ namespace JS_Visual_Programmer.Tests
                 Assert.Equal("量产烧录工具 V1.1.0-20230220", form.Text);
             }
         }
+
+        [Fact]
+        public void OnlyTheProgrammersVendorAndProductIdsCountAsABurner()
+        {
+            Assert.True(Common.Common.IsExistBurnerDevice(@"\\?\HID#VID_0D28&PID_0204#7&1a2b3c&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}"));
+            Assert.False(Common.Common.IsExistBurnerDevice(@"\\?\hid#vid_0d28&pid_0205#7&1a2b3c&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}"));
+            Assert.False(Common.Common.IsExistBurnerDevice(@"\\?\hid#vid_046d&pid_0204#7&1a2b3c&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}"));
+        }
     }
 }
