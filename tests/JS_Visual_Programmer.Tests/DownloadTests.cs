@@ -104,6 +104,10 @@ namespace JS_Visual_Programmer.Tests
                 Assert.DoesNotContain("下载成功！", Harness.Messages(form));
                 Assert.Equal("下载", send.Text);
                 Assert.Equal(0xFF, HIDDevice.Storage[0x7000]);
+
+                // The next download starts afresh and runs to its end.
+                send.PerformClick();
+                Assert.True(Harness.PumpUntil(() => Harness.Messages(form).Contains("下载成功！") && send.Text == "下载"), Harness.Messages(form));
             }
         }
     }
