@@ -27,9 +27,7 @@ namespace JS_Visual_Programmer.Tests
                 Assert.Equal(0, mode.SelectedIndex);
                 string bin = Harness.WriteBin("TS32F020A", 0x1001, 1536, 3001);
                 Harness.SelectBin(form, bin);
-                Button send = Harness.Field<Button>(form, "buttonSend");
-                send.PerformClick();
-                Assert.True(Harness.PumpUntil(() => Harness.Messages(form).Contains("下载成功！") && send.Text == "下载"), Harness.Messages(form));
+                Harness.DownloadSucceeds(form);
 
                 byte[] driver = File.ReadAllBytes(Path.Combine(Harness.Dir, "Driver", "CORTEX-M0", "TS32FX", "TS32FX_driver.bin"));
                 byte[] code = Harness.Slice(File.ReadAllBytes(bin), 16 + 1536, 3001);
@@ -80,9 +78,7 @@ namespace JS_Visual_Programmer.Tests
                 mode.SelectedIndex = 2;
                 Assert.Contains("download_mode_select=2", Harness.Config());
                 Harness.SelectBin(form, Harness.WriteBin("TS32F020A", 0x1001));
-                Button send = Harness.Field<Button>(form, "buttonSend");
-                send.PerformClick();
-                Assert.True(Harness.PumpUntil(() => Harness.Messages(form).Contains("下载成功！") && send.Text == "下载"), Harness.Messages(form));
+                Harness.DownloadSucceeds(form);
                 Assert.Equal(13, HIDDevice.Storage[256]);
                 Assert.True(Harness.Slice(HIDDevice.Storage, 0x1000, 0x10000).All(b => b == 0xFF));
             }

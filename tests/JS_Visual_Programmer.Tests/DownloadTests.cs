@@ -18,9 +18,7 @@ namespace JS_Visual_Programmer.Tests
             {
                 string bin = Harness.WriteBin("TS32F020A", 0x1001);
                 Harness.SelectBin(form, bin);
-                Button send = Harness.Field<Button>(form, "buttonSend");
-                send.PerformClick();
-                Assert.True(Harness.PumpUntil(() => Harness.Messages(form).Contains("下载成功！") && send.Text == "下载"), Harness.Messages(form));
+                Harness.DownloadSucceeds(form);
                 Assert.Equal(100, Harness.Field<ProgressBar>(form, "skinProgressBar_course").Value);
 
                 byte[] storage = HIDDevice.Storage;
@@ -45,9 +43,7 @@ namespace JS_Visual_Programmer.Tests
                 for (int i = 0; i < HIDDevice.Storage.Length; i++) HIDDevice.Storage[i] = 0;
                 string bin = Harness.WriteBin("TS32F020A", 0x1001, 1536, 300 * 4096 + 100);
                 Harness.SelectBin(form, bin);
-                Button send = Harness.Field<Button>(form, "buttonSend");
-                send.PerformClick();
-                Assert.True(Harness.PumpUntil(() => Harness.Messages(form).Contains("下载成功！") && send.Text == "下载"), Harness.Messages(form));
+                Harness.DownloadSucceeds(form);
                 byte[] data = File.ReadAllBytes(bin);
                 Assert.Equal(Harness.Slice(data, 16 + 1536, 300 * 4096 + 100), Harness.Slice(HIDDevice.Storage, 0x7000, 300 * 4096 + 100));
             }
@@ -106,8 +102,7 @@ namespace JS_Visual_Programmer.Tests
                 Assert.Equal(0xFF, HIDDevice.Storage[0x7000]);
 
                 // The next download starts afresh and runs to its end.
-                send.PerformClick();
-                Assert.True(Harness.PumpUntil(() => Harness.Messages(form).Contains("下载成功！") && send.Text == "下载"), Harness.Messages(form));
+                Harness.DownloadSucceeds(form);
             }
         }
     }

@@ -56,6 +56,14 @@ namespace JS_Visual_Programmer.Tests
             }
         }
 
+        /// <summary>Clicks 下载 and pumps until the job has ended with the success message.</summary>
+        public static void DownloadSucceeds(MainForm form)
+        {
+            Button send = Field<Button>(form, "buttonSend");
+            send.PerformClick();
+            Assert.True(PumpUntil(() => Messages(form).Contains("下载成功！") && send.Text == "下载"), Messages(form));
+        }
+
         /// <summary>Pumps until the condition holds; false after 30 s.</summary>
         public static bool PumpUntil(Func<bool> done)
         {
