@@ -232,9 +232,10 @@ namespace JS_Visual_Programmer
             uint crc = job_files[index].Key;
             byte[] data = job_files[index].Value;
             // The erase count is one byte, so a large file is erased in pieces of at most 255 sectors.
-            for (int sector = 0; sector < (data.Length + SECTOR_SIZE - 1) / SECTOR_SIZE; sector += 255)
+            int sectors = (data.Length + SECTOR_SIZE - 1) / SECTOR_SIZE;
+            for (int sector = 0; sector < sectors; sector += 255)
             {
-                int count = Math.Min(255, (data.Length + SECTOR_SIZE - 1) / SECTOR_SIZE - sector);
+                int count = Math.Min(255, sectors - sector);
                 if (!dap.FlashChipErase(addr + sector * SECTOR_SIZE, (byte)count))
                 {
                     TextPrint("擦除" + name + "失败！\r\n");
