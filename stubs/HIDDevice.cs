@@ -1,5 +1,5 @@
 // Stand-in for the USB HID layer and the programmer behind it, which cannot be had here. It lists
-// one programmer, and answers each report that CMSISDAP writes at once through dataReceived, in
+// one programmer, and answers each report that CMSISDAP writes through dataReceived, in
 // the framing CMSISDAP.gHidDevice_dataReceived reads (report id byte first):
 // - the programmer's flash commands (0xA0-0xA8, 0xB0, 0xB1) over its 4 MiB storage, which starts
 //   erased (0xFF) and, as flash does, only clears bits when written; in the boot loader (0xA8 in,
@@ -7,6 +7,8 @@
 // - the CMSIS-DAP commands (0x02-0x06, 0x12) over an SWD target: the debug port, the memory
 //   access port with address auto-increment, and a target memory of words, where DHCSR always
 //   reports the core halted and its register ready.
+// A page write (0xA2) takes about a millisecond, as programming a flash page does on the device;
+// every other report is answered at once.
 // The device's state is static, as the device keeps it across connections, and a test may look at
 // it to see what a job wrote.
 using System;
@@ -91,6 +93,7 @@ namespace JS_Visual_Programmer
                             {
                                 mem[addr + i] &= page[i];
                             }
+                            System.Threading.Thread.Sleep(1);
                         }
                         break;
                     case 0xA3: crcResult = Crc(mem, Get(data, 1), Get(data, 5)); break;
