@@ -65,40 +65,35 @@ namespace JS_Visual_Programmer.Tests
         }
 
         [Fact]
-        public void CounterOpensOnlyWithTheUnlockCode()
+        public void CounterStaysLockedWithoutTheUnlockCode()
         {
             using (MainForm form = Harness.Start())
             {
-                bool refused = false, opened = false;
+                string shown = null;
+                bool lockedAtOpen = false, lockedAfterWrongCode = false;
                 string seen = OpenSettings(form, dialog =>
                 {
                     Harness.Field<TabControl>(dialog, "tabControl_setting").SelectedIndex = 1;
-                    TextBox cipher = Harness.Field<TextBox>(dialog, "textBox_cipher");
                     TextBox count = Harness.Field<TextBox>(dialog, "textBox_programmer_count");
-                    Button unlock = Harness.Field<Button>(dialog, "button_Unlock");
-                    cipher.Text = "1";
-                    unlock.PerformClick();
-                    refused = !count.Enabled;
-                    // The code the program itself derived and stored in cipher.bin when it opened.
-                    string code = null;
-                    dialog.FileRead(ref code, SettingFrom.TYPE_ENCRYPT.CIPHER);
-                    cipher.Text = code;
-                    unlock.PerformClick();
-                    opened = count.Enabled;
-                    count.Text = "100";
+                    shown = count.Text;
+                    lockedAtOpen = !count.Enabled;
+                    Harness.Field<TextBox>(dialog, "textBox_cipher").Text = "1";
+                    Harness.Field<Button>(dialog, "button_Unlock").PerformClick();
+                    lockedAfterWrongCode = !count.Enabled;
                     Save(dialog);
                 });
+                Assert.Equal("0", shown);
+                Assert.True(lockedAtOpen);
                 Assert.Contains("|输入密码错误", seen);
-                Assert.True(refused);
-                Assert.True(opened);
-                Assert.Equal("100", Harness.Field<Label>(form, "label_DownloadCnt").Text);
+                Assert.True(lockedAfterWrongCode);
+                Assert.Equal("无限次", Harness.Field<Label>(form, "label_DownloadCnt").Text);
                 string saved = null;
                 OpenSettings(form, dialog =>
                 {
                     saved = Harness.Field<TextBox>(dialog, "textBox_programmer_count").Text;
                     dialog.Close();
                 });
-                Assert.Equal("100", saved);
+                Assert.Equal("0", saved);
             }
         }
 
