@@ -1426,9 +1426,9 @@ namespace JS_Visual_Programmer
                 }
             }
 
-            // The path is rebuilt from the saved name, after the event above has already set it
-            // from the selected text.
-            chip_core_config_path = dir + @"\Driver\" + str + @"\" + str + @"_config.cfg";
+            // The path is rebuilt from the selected core, as the event above has already set it;
+            // the saved name may be empty or match the listed core by prefix only.
+            chip_core_config_path = dir + @"\Driver\" + comboBox_chip_core_sel.Text + @"\" + comboBox_chip_core_sel.Text + @"_config.cfg";
             if ("" != comboBox_chip_series_sel.Text)
             {
                 int index = 0;

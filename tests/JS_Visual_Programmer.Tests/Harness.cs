@@ -22,9 +22,9 @@ namespace JS_Visual_Programmer.Tests
     {
         public static readonly string Dir = Application.StartupPath;
 
-        public static MainForm Start(bool dev = false, string config = "")
+        public static MainForm Start(bool dev = false, string config = "", string core = "CORTEX-M0")
         {
-            File.WriteAllText(Path.Combine(Dir, "dll", "config.cfg"), "[UI_CONFIG]\r\nchip_core_sel=CORTEX-M0\r\n" + config);
+            File.WriteAllText(Path.Combine(Dir, "dll", "config.cfg"), "[UI_CONFIG]\r\nchip_core_sel=" + core + "\r\n" + config);
             File.WriteAllBytes(Path.Combine(Dir, "cipher", "cipher.bin"), Enumerable.Range(0, 10).Select(i => (byte)(i ^ 0x78)).ToArray());
             for (int i = 0; i < HIDDevice.Storage.Length; i++) HIDDevice.Storage[i] = 0xFF;
             for (int i = 0; i < HIDDevice.Firmware.Length; i++) HIDDevice.Firmware[i] = 0xFF;

@@ -8,10 +8,14 @@ namespace JS_Visual_Programmer.Tests
 {
     public class MainFormTests
     {
-        [Fact]
-        public void StartShowsChipListsAndConnectsToTheProgrammer()
+        // A first start has no saved core name; a saved name may match the listed core by prefix only.
+        [Theory]
+        [InlineData("CORTEX-M0")]
+        [InlineData("")]
+        [InlineData("CORTEX")]
+        public void StartShowsChipListsAndConnectsToTheProgrammer(string savedCore)
         {
-            using (MainForm form = Harness.Start())
+            using (MainForm form = Harness.Start(core: savedCore))
             {
                 Assert.Equal("CORTEX-M0", form.comboBox_chip_core_sel.Text);
                 Assert.Equal(new object[] { "TS32FX", "JS32L011" }, form.comboBox_chip_series_sel.Items.Cast<object>().ToArray());
