@@ -117,7 +117,8 @@ namespace JS_Visual_Programmer
                 comboBox_SuperDownload.Items.Add("普通模式");
                 comboBox_SuperDownload.Items.Add("超级模式");
             }
-            if (Convert.ToBoolean(update_cfg.File_ReadInteger(IniCommon.config_node[7], IniCommon.ui_setting_config_machine_table[4], config_path)))
+            // Super mode is taken only where the list offers it.
+            if (Convert.ToBoolean(update_cfg.File_ReadInteger(IniCommon.config_node[7], IniCommon.ui_setting_config_machine_table[4], config_path)) && comboBox_SuperDownload.Items.Count > 1)
             {
                 comboBox_SuperDownload.SelectedIndex = 1;
                 radioButton_ChipVerification.Enabled = true;

@@ -113,5 +113,26 @@ namespace JS_Visual_Programmer.Tests
                 Assert.True(moved);
             }
         }
+
+        [Fact]
+        public void Js32L011SettingsOpenInNormalModeThoughSuperModeIsSaved()
+        {
+            using (MainForm form = Harness.Start(false, "chip_series_type_sel=JS32L011\r\n[UI_SETTING_CONFIG_MACHINE]\r\nsuper_download_enable=1\r\n"))
+            {
+                int items = 0, index = -1;
+                bool verification = true;
+                OpenSettings(form, dialog =>
+                {
+                    ComboBox state = Harness.Field<ComboBox>(dialog, "comboBox_SuperDownload");
+                    items = state.Items.Count;
+                    index = state.SelectedIndex;
+                    verification = Harness.Field<RadioButton>(dialog, "radioButton_ChipVerification").Enabled;
+                    dialog.Close();
+                });
+                Assert.Equal(1, items);
+                Assert.Equal(0, index);
+                Assert.False(verification);
+            }
+        }
     }
 }
