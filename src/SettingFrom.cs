@@ -426,6 +426,14 @@ namespace JS_Visual_Programmer
             //量产计数同步操作
             if (textBox_programmer_count.Enabled)
             {
+                // The count below is converted to both uint and int (ContPrint), so only a
+                // non-negative int is taken; anything else keeps the dialog open.
+                int count;
+                if (!int.TryParse(textBox_programmer_count.Text, out count) || count < 0)
+                {
+                    MessageBox.Show("烧录次数输入错误", "提示");
+                    return;
+                }
                 if (FileWrite(textBox_programmer_count.Text, TYPE_ENCRYPT.NUMBER))
                 {
                     num = Convert.ToUInt32(textBox_programmer_count.Text);
