@@ -441,8 +441,8 @@ namespace JS_Visual_Programmer
 
             }
             // UILabelText is invoked unconditionally, so the caller must assign it before Save is
-            // clicked.
-            UILabelText(textBox_programmer_count.Text);
+            // clicked. It gets the stored count, as the box shows ******** without cipher.bin.
+            UILabelText(num.ToString());
             update_cfg.File_WriteInteger(IniCommon.config_node[7], IniCommon.ui_setting_config_machine_table[0], (uint)Convert.ToInt32(radioButton_ManuallyDownload.Checked), config_path);
             update_cfg.File_WriteInteger(IniCommon.config_node[7], IniCommon.ui_setting_config_machine_table[1], (uint)Convert.ToInt32(radioButton_AutoDownload.Checked), config_path);
             update_cfg.File_WriteInteger(IniCommon.config_node[7], IniCommon.ui_setting_config_machine_table[2], (uint)Convert.ToInt32(radioButton_AutomatedDownload.Checked), config_path);

@@ -98,6 +98,29 @@ namespace JS_Visual_Programmer.Tests
         }
 
         [Fact]
+        public void SettingsAreSavedWithoutCipherBin()
+        {
+            using (MainForm form = Harness.Start())
+            {
+                System.IO.File.Delete(System.IO.Path.Combine(Harness.Dir, "cipher", "cipher.bin"));
+                string seen = OpenSettings(form, dialog =>
+                {
+                    try
+                    {
+                        Save(dialog);
+                    }
+                    finally
+                    {
+                        dialog.Close();
+                    }
+                });
+                Assert.Contains("|cipher.bin文件缺失！", seen);
+                Assert.Contains("|保存成功", seen);
+                Assert.Equal("无限次", Harness.Field<Label>(form, "label_DownloadCnt").Text);
+            }
+        }
+
+        [Fact]
         public void SuperModeMovesChipVerificationToBareChipDownload()
         {
             using (MainForm form = Harness.Start())
