@@ -3023,7 +3023,11 @@ namespace JS_Visual_Programmer
             // start_dawnload, which reads and clears it.
             BootUpgradeStatu = true;
             ControlDisable();             //烧录使能控制
-            start_dawnload();
+            if (!start_dawnload())
+            {
+                // If no thread was started, the controls are enabled again.
+                ControlEnable();
+            }
         }
 
         /// <summary>
