@@ -1312,7 +1312,7 @@ namespace JS_Visual_Programmer
 
             //获取文件缓存
             string str = null;
-            FileStream stream = new FileStream(path, FileMode.Open);
+            FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read);
             // The marker is read from 32 bytes at offset 8192. A shorter file yields fewer bytes,
             // the rest of the buffer stays zero, and the marker check fails.
             stream.Seek(8192, SeekOrigin.Begin);

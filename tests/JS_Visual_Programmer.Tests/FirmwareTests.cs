@@ -26,20 +26,26 @@ namespace JS_Visual_Programmer.Tests
             box.SelectedItem = path;
         }
 
-        [Fact]
-        public void UpgradeWritesTheFirmwareAndRestartsTheProgrammer()
+        // The file may be open in another program that lets others only read it.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void UpgradeWritesTheFirmwareAndRestartsTheProgrammer(bool heldForReading)
         {
             using (MainForm form = Harness.Start())
             {
                 Harness.Field<TabControl>(form, "tabControl1").SelectedIndex = 1;
                 string firmware = WriteFirmware("firmware.bin", "JS32-JSLINK FW VER V2.1.3");
-                ChooseFirmware(form, firmware);
-                Assert.Equal("V2.1.3", Harness.Field<Label>(form, "label_FileVersions").Text);
+                using (heldForReading ? new FileStream(firmware, FileMode.Open, FileAccess.Read, FileShare.Read) : null)
+                {
+                    ChooseFirmware(form, firmware);
+                    Assert.Equal("V2.1.3", Harness.Field<Label>(form, "label_FileVersions").Text);
 
-                Harness.Field<Button>(form, "button_Update").PerformClick();
-                Button send = Harness.Field<Button>(form, "buttonSend");
-                Assert.False(send.Enabled);
-                Assert.True(Harness.PumpUntil(() => Harness.Messages(form).Contains("固件升级成功！") && send.Enabled), Harness.Messages(form));
+                    Harness.Field<Button>(form, "button_Update").PerformClick();
+                    Button send = Harness.Field<Button>(form, "buttonSend");
+                    Assert.False(send.Enabled);
+                    Assert.True(Harness.PumpUntil(() => Harness.Messages(form).Contains("固件升级成功！") && send.Enabled), Harness.Messages(form));
+                }
                 byte[] data = File.ReadAllBytes(firmware);
                 Assert.Equal(data, Harness.Slice(HIDDevice.Firmware, 0, data.Length));
                 Assert.False(HIDDevice.InBootLoader);
