@@ -42,11 +42,11 @@ namespace JS_Visual_Programmer
             int ui_config_chip_series_sel = operateFile.ReadInteger(IniCommon.config_node[3], IniCommon.ui_config_protocol_sel_table[0], 0);
             this.config_name_num[2] = ui_config_chip_series_sel;
 
-            // The count comes from the file; zero or a missing key leaves the array untouched.
+            // Sized from the stored count, as in Get_ChipSeriesName, so no names from an earlier
+            // call remain.
+            this.config_protocol_name = new string[ui_config_chip_series_sel];
             for (int num = 0; num < ui_config_chip_series_sel; num++)
             {
-                // Writes into the shared ten-slot array, so a count above 10 throws, and entries
-                // past a smaller count keep values from an earlier call.
                 config_protocol_name[num] = operateFile.ReadString(IniCommon.config_node[3], IniCommon.ui_config_protocol_sel_table[num + 1], null);
             }
             return this.config_protocol_name;

@@ -135,11 +135,11 @@ namespace JS_Visual_Programmer
                     radioButton_ChipVerification.Enabled = true;
                 }
             }
-            // With the barcode flag set, verification is enabled whatever the chip or work state
-            // decided above.
+            // With the barcode flag set, verification is disabled whatever the chip or work state
+            // decided above, as barcode mode allows only PCBA programming.
             if(Convert.ToBoolean(update_cfg.File_ReadInteger(IniCommon.config_node[7], IniCommon.ui_setting_config_machine_table[3], config_path)))
             {
-                radioButton_ChipVerification.Enabled = true;
+                radioButton_ChipVerification.Enabled = false;
             }
 
             textBox_StableTime.Text = update_cfg.File_ReadString(IniCommon.config_node[7], IniCommon.ui_setting_config_machine_table[5], config_path);
