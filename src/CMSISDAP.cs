@@ -296,7 +296,7 @@ namespace JS_Visual_Programmer
             {
                 return false;
             }
-            if (!SWDResRead(DAPRes.DP_ABORT, ref id, DAPResType.DP))
+            if (!SWDResRead(DAPRes.DP_IDCODE, ref id, DAPResType.DP))
             {
                 return false;
             }
@@ -336,10 +336,9 @@ namespace JS_Visual_Programmer
             {
                 return false;
             }
-            // The name DP_ABORT has the value 0, so with the AP flag this writes AP register 0
-            // (CSW). The value sets 32-bit word accesses with address auto-increment for the later
+            // The CSW value sets 32-bit word accesses with address auto-increment for the later
             // memory transfers.
-            if (!SWDResWrite(DAPRes.DP_ABORT, 0x23000012, DAPResType.AP))
+            if (!SWDResWrite(DAPRes.AP_CSW, 0x23000012, DAPResType.AP))
             {
                 return false;
             }
@@ -398,7 +397,7 @@ namespace JS_Visual_Programmer
                     return false;
                 }
                 // Little-endian assembly of the first returned word.
-                data = (UInt32)((UInt32)(recieve_buf[0]) | ((UInt32)(recieve_buf[1]) << 8) | ((UInt32)(recieve_buf[2]) << 16) | ((UInt32)(recieve_buf[3]) << 24));
+                data = (UInt32)(recieve_buf[0]) | ((UInt32)(recieve_buf[1]) << 8) | ((UInt32)(recieve_buf[2]) << 16) | ((UInt32)(recieve_buf[3]) << 24);
                 return true;
             }
             catch (Exception e)
@@ -467,7 +466,7 @@ namespace JS_Visual_Programmer
                 {
                     return false;
                 }
-                data = (UInt32)((UInt32)(recieve_buf[0]) | ((UInt32)(recieve_buf[1]) << 8) | ((UInt32)(recieve_buf[2]) << 16) | ((UInt32)(recieve_buf[3]) << 24));
+                data = (UInt32)(recieve_buf[0]) | ((UInt32)(recieve_buf[1]) << 8) | ((UInt32)(recieve_buf[2]) << 16) | ((UInt32)(recieve_buf[3]) << 24);
                 return true;
             }
             catch (Exception e)
@@ -630,10 +629,9 @@ namespace JS_Visual_Programmer
 
             for (int j = 0; j < ((cnt + 0x3FF) / 0x400); j++)     // 1024
             {
-                // DP_CTRL_STAT has the value 4, so with the AP flag this writes AP register 4
-                // (TAR), the transfer address. It is reloaded every 1024 bytes because
-                // auto-increment is only relied on within one 1 KB window.
-                if (!SWDResWrite(DAPRes.DP_CTRL_STAT, (UInt32)(addr + j * 0x400), DAPResType.AP))
+                // TAR, the transfer address, is reloaded every 1024 bytes because auto-increment
+                // is only relied on within one 1 KB window.
+                if (!SWDResWrite(DAPRes.AP_TAR, (UInt32)(addr + j * 0x400), DAPResType.AP))
                 {
                     return false;
                 }
@@ -685,9 +683,8 @@ namespace JS_Visual_Programmer
 
             for (int j = 0; j < ((cnt + 0x3FF) / 0x400); j++)
             {
-                // Same TAR reload as in MemWrite: DP_CTRL_STAT is 4, which maps to AP TAR when the
-                // AP flag is set.
-                if (!SWDResWrite(DAPRes.DP_CTRL_STAT, (UInt32)(addr + j * 0x400), DAPResType.AP))
+                // Same TAR reload as in MemWrite.
+                if (!SWDResWrite(DAPRes.AP_TAR, (UInt32)(addr + j * 0x400), DAPResType.AP))
                 {
                     return false;
                 }
@@ -760,7 +757,7 @@ namespace JS_Visual_Programmer
                 // The first reply byte is the status, where 0 means the probe has finished; the
                 // next four bytes are a little-endian value.
                 status = recieve_buf[0];
-                data = (UInt32)((UInt32)(recieve_buf[1]) | ((UInt32)(recieve_buf[2]) << 8) | ((UInt32)(recieve_buf[3]) << 16) | ((UInt32)(recieve_buf[4]) << 24));
+                data = (UInt32)(recieve_buf[1]) | ((UInt32)(recieve_buf[2]) << 8) | ((UInt32)(recieve_buf[3]) << 16) | ((UInt32)(recieve_buf[4]) << 24);
 
                 return true;
             }
@@ -979,9 +976,9 @@ namespace JS_Visual_Programmer
                 {
                     return false;
                 }
-                id = (UInt32)((UInt32)(recieve_buf[0]) | ((UInt32)(recieve_buf[1]) << 8) | ((UInt32)(recieve_buf[2]) << 16) | ((UInt32)(recieve_buf[3]) << 24));
+                id = (UInt32)(recieve_buf[0]) | ((UInt32)(recieve_buf[1]) << 8) | ((UInt32)(recieve_buf[2]) << 16) | ((UInt32)(recieve_buf[3]) << 24);
 
-                version = (UInt32)((UInt32)(recieve_buf[4]) | ((UInt32)(recieve_buf[5]) << 8) | ((UInt32)(recieve_buf[6]) << 16) | ((UInt32)(recieve_buf[7]) << 24));
+                version = (UInt32)(recieve_buf[4]) | ((UInt32)(recieve_buf[5]) << 8) | ((UInt32)(recieve_buf[6]) << 16) | ((UInt32)(recieve_buf[7]) << 24);
 
                 return true;
             }
