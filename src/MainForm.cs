@@ -2930,8 +2930,8 @@ namespace JS_Visual_Programmer
                 TextPrint("所选的Bin文件不存在或Bin文件格式与所选的芯片型号不符！\r\n");
                 return;
             }
-            // 0xC100 is CHIP_ID_JS32L011, which has its own option dialog.
-            if (0xC100 == emain.GetCurChipID())
+            // JS32L011 has its own option dialog.
+            if ((uint)TYPE_ENUM_CHIP_ID.CHIP_ID_JS32L011 == emain.GetCurChipID())
             {
                 OptionForm myForm = new OptionForm(comboBox_load_bin_file.Text, Versions);
                 myForm.StartPosition = FormStartPosition.CenterScreen;

@@ -108,7 +108,7 @@ namespace JS_Visual_Programmer
             radioButton_AutoDownload.Checked = Convert.ToBoolean(update_cfg.File_ReadInteger(IniCommon.config_node[7], IniCommon.ui_setting_config_machine_table[1], config_path));
             radioButton_AutomatedDownload.Checked = Convert.ToBoolean(update_cfg.File_ReadInteger(IniCommon.config_node[7], IniCommon.ui_setting_config_machine_table[2], config_path));
             radioButton_BarcodeScanner.Checked = Convert.ToBoolean(update_cfg.File_ReadInteger(IniCommon.config_node[7], IniCommon.ui_setting_config_machine_table[3], config_path));
-            if (0xC100u == MainForm.emain.GetCurChipID())
+            if ((uint)MainForm.TYPE_ENUM_CHIP_ID.CHIP_ID_JS32L011 == MainForm.emain.GetCurChipID())
             {
                 comboBox_SuperDownload.Items.Add("普通模式");
             }
@@ -126,7 +126,7 @@ namespace JS_Visual_Programmer
             else
             {
                 comboBox_SuperDownload.SelectedIndex = 0;
-                if (0xC100u == MainForm.emain.GetCurChipID())
+                if ((uint)MainForm.TYPE_ENUM_CHIP_ID.CHIP_ID_JS32L011 == MainForm.emain.GetCurChipID())
                 {
                     radioButton_ChipVerification.Enabled = false;
                 }
@@ -509,12 +509,12 @@ namespace JS_Visual_Programmer
             radioButton_ChipVerification.Enabled = true;
 
             // Single-wire upgrade is only offered for these two chip IDs.
-            if (0x1001u == MainForm.emain.GetCurChipID() ||
-                0x2000u == MainForm.emain.GetCurChipID())
+            if ((uint)MainForm.TYPE_ENUM_CHIP_ID.CHIP_ID_TS32FX == MainForm.emain.GetCurChipID() ||
+                (uint)MainForm.TYPE_ENUM_CHIP_ID.CHIP_ID_JS32L010 == MainForm.emain.GetCurChipID())
             {
                 radioButton_SingleUpgrade.Enabled = true;
             }
-            if (0xC100u == MainForm.emain.GetCurChipID())
+            if ((uint)MainForm.TYPE_ENUM_CHIP_ID.CHIP_ID_JS32L011 == MainForm.emain.GetCurChipID())
             {
                 radioButton_ChipVerification.Enabled = false;
             }
