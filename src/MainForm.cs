@@ -195,7 +195,7 @@ namespace JS_Visual_Programmer
         private System.Windows.Forms.Button button_load_file;
         private System.Windows.Forms.ToolStripMenuItem ToolStripMenuItem_parameter;
         private System.Windows.Forms.TextBox textBox_InputMessage;
-        private System.Windows.Forms.ProgressBar skinProgressBar_course;
+        private System.Windows.Forms.ProgressBar progressBar_course;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.ComboBox comboBox_BootBin;
         private System.Windows.Forms.Button button_BootFileSet;
@@ -251,7 +251,7 @@ namespace JS_Visual_Programmer
             this.label_chip_series_sel = new System.Windows.Forms.Label();
             this.label_chip_sel = new System.Windows.Forms.Label();
             this.label_check_sel = new System.Windows.Forms.Label();
-            this.skinProgressBar_course = new System.Windows.Forms.ProgressBar();
+            this.progressBar_course = new System.Windows.Forms.ProgressBar();
             this.textBox_InputMessage = new System.Windows.Forms.TextBox();
             this.button_Update = new System.Windows.Forms.Button();
             this.label_FileVersions = new System.Windows.Forms.Label();
@@ -452,13 +452,13 @@ namespace JS_Visual_Programmer
             this.label_check_sel.TabIndex = 0;
             this.label_check_sel.Text = "XXXXXXXX";
             // 
-            // skinProgressBar_course
+            // progressBar_course
             // 
-            this.skinProgressBar_course.Location = new System.Drawing.Point(12, 260);
-            this.skinProgressBar_course.Name = "skinProgressBar_course";
-            this.skinProgressBar_course.Size = new System.Drawing.Size(560, 20);
-            this.skinProgressBar_course.TabIndex = 33;
-            this.skinProgressBar_course.Click += new System.EventHandler(this.skinProgressBar_course_Click);
+            this.progressBar_course.Location = new System.Drawing.Point(12, 260);
+            this.progressBar_course.Name = "progressBar_course";
+            this.progressBar_course.Size = new System.Drawing.Size(560, 20);
+            this.progressBar_course.TabIndex = 33;
+            this.progressBar_course.Click += new System.EventHandler(this.progressBar_course_Click);
             // 
             // textBox_InputMessage
             // 
@@ -731,7 +731,7 @@ namespace JS_Visual_Programmer
             this.Controls.Add(this.cmbDeviceList);
             this.Controls.Add(this.tabControl1);
             this.Controls.Add(this.groupBox_Message);
-            this.Controls.Add(this.skinProgressBar_course);
+            this.Controls.Add(this.progressBar_course);
             this.Controls.Add(this.label26);
             this.Controls.Add(this.menuStrip1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
@@ -993,17 +993,17 @@ namespace JS_Visual_Programmer
         /// <param name="value"></param>
         private void CoursePrint(int value)
         {
-            if (skinProgressBar_course.InvokeRequired)
+            if (progressBar_course.InvokeRequired)
             {
                 CallCoursePrint mi = CoursePrint;
-                var ar = skinProgressBar_course.BeginInvoke(mi, value);
+                var ar = progressBar_course.BeginInvoke(mi, value);
                 try { mi.EndInvoke(ar); } catch { };
             }
             else
             {
                 // Value must lie within the bar's Minimum and Maximum (0 to 100 unless changed),
                 // otherwise the setter throws ArgumentOutOfRangeException.
-                skinProgressBar_course.Value = value;
+                progressBar_course.Value = value;
             }
         }
 
@@ -1190,7 +1190,7 @@ namespace JS_Visual_Programmer
             file_data_arr = new byte[buf.Length - 16];
             Array.Copy(buf, 16, file_data_arr, 0, file_data_arr.Length);
 
-            string str = null;
+            string chip_name = null;
             string str2 = null;
 
             for (int i = 0; i < file_header_arr.Length; i++)
@@ -1233,7 +1233,7 @@ namespace JS_Visual_Programmer
             }
             for (int i = 0; i < chip_name_length; i++)
             {
-                str = str + Convert.ToChar(file_header_arr[i]);
+                chip_name = chip_name + Convert.ToChar(file_header_arr[i]);
             }
             byte data;
             data = (byte)((file_header_arr[chip_name_length]) / 10);
@@ -1262,8 +1262,8 @@ namespace JS_Visual_Programmer
             if ((0 == String.Compare(comboBox_chip_sel.Text, "TS32F020A", false)) ||
                 (0 == String.Compare(comboBox_chip_sel.Text, "TS32F020B", false)))
             {
-                if ((String.Compare(str, "TS32F020A", false) != 0) &&
-                    (String.Compare(str, "TS32F020B", false) != 0))
+                if ((String.Compare(chip_name, "TS32F020A", false) != 0) &&
+                    (String.Compare(chip_name, "TS32F020B", false) != 0))
                 {
                     label_check_sel.Text = "XXXXXXXX";
                     label_check_sel.ForeColor = Color.FromArgb(204, 204, 204);
@@ -1272,7 +1272,7 @@ namespace JS_Visual_Programmer
             }
             else
             {
-                if (!comboBox_chip_sel.Text.Contains(str)) 
+                if (!comboBox_chip_sel.Text.Contains(chip_name)) 
                 {
                     label_check_sel.Text = "XXXXXXXX";
                     label_check_sel.ForeColor = Color.FromArgb(204, 204, 204);
@@ -1785,14 +1785,14 @@ namespace JS_Visual_Programmer
         /// <returns></returns>
         public bool GetNvr()
         {
-            string ThequipmentFilePath = comboBox_load_bin_file.Text;
-            if (!File.Exists(ThequipmentFilePath))
+            string bin_file_path = comboBox_load_bin_file.Text;
+            if (!File.Exists(bin_file_path))
             {
                 return false;
             }
 
             byte[] NvrBuf = new byte[bin_file_nvr_len];
-            byte[] BinBuf = File.ReadAllBytes(ThequipmentFilePath);
+            byte[] BinBuf = File.ReadAllBytes(bin_file_path);
             // The NVR data starts right after the 16-byte header.
             Array.Copy(BinBuf, 16, NvrBuf, 0, NvrBuf.Length);
 
@@ -1866,14 +1866,14 @@ namespace JS_Visual_Programmer
         public bool GetCode(TYPE_DOWNLOADE Type)
         {
             config_ini_file.File_ReadString(IniCommon.config_node[4], IniCommon.ui_config_table[0], config_path);
-            string ThequipmentFilePath = comboBox_load_bin_file.Text;
-            if (!File.Exists(ThequipmentFilePath))
+            string bin_file_path = comboBox_load_bin_file.Text;
+            if (!File.Exists(bin_file_path))
             {
                 return false;
             }
 
             byte[] CodeBuf;
-            byte[] BinBuf = File.ReadAllBytes(ThequipmentFilePath);
+            byte[] BinBuf = File.ReadAllBytes(bin_file_path);
             // The code follows the header and the NVR data. For example, a 20000-byte file with an
             // NVR length of 1536 gives code starting at byte 1552, 18448 bytes long. A file
             // shorter than header plus NVR gives a negative length and throws, which
@@ -2727,7 +2727,7 @@ namespace JS_Visual_Programmer
                 // dowload_idle_status decides between starting and cancelling, and Send stays
                 // enabled to act as cancel.
                 ControlDisable();          //失能烧录状态选择
-                skinProgressBar_course.Value = 0; //烧录进度条清空
+                progressBar_course.Value = 0; //烧录进度条清空
                 dowload_idle_status = false;       //烧录状态
                 buttonSend.Text = "取消";
                 if (!start_dawnload())//启动烧录
@@ -2741,7 +2741,7 @@ namespace JS_Visual_Programmer
             else
             {
                 ControlEnable();        //使能烧录状态选择
-                skinProgressBar_course.Value = 0; //烧录进度条
+                progressBar_course.Value = 0; //烧录进度条
                 dowload_idle_status = true;      //烧录
                 buttonSend.Text = "下载";  //烧录
                 cancel_dawnload();
@@ -2792,13 +2792,13 @@ namespace JS_Visual_Programmer
         /// <param name="e"></param>
         private void ToolStripMenuItem_help_Click(object sender, EventArgs e)
         {
-            string helpps = dir + @"\Help\LORRAVIO-Link帮助文档.pdf";
-            if (File.Exists(helpps))
+            string help_path = dir + @"\Help\LORRAVIO-Link帮助文档.pdf";
+            if (File.Exists(help_path))
             {
                 {
                     try
                     {
-                        Process.Start(helpps);
+                        Process.Start(help_path);
                         TextPrint("打开help文件......\r\n");
                     }
                     catch (System.Exception error)
@@ -2831,7 +2831,7 @@ namespace JS_Visual_Programmer
             string machine_index = IniCommon.config_node[1] + config_ini_file.File_ReadString(IniCommon.config_node[4], IniCommon.ui_config_table[0], config_path) + IniCommon.config_node[2];
 
             //读入 (从配置文件中按机型节点读取对应的芯片字符值)
-            string conld = config_ini_file.File_ReadString(machine_index, IniCommon.ui_config_chip_sel_table[1], chip_core_config_path);
+            string first_chip_type = config_ini_file.File_ReadString(machine_index, IniCommon.ui_config_chip_sel_table[1], chip_core_config_path);
 
             comboBox_chip_sel.Items.Clear();//清空芯片选择下拉菜单
             string ChipType = config_ini_file.File_ReadString(IniCommon.config_node[4], IniCommon.ui_config_table[1], config_path);//从配置文件中读取芯片类型字符串
@@ -2867,7 +2867,7 @@ namespace JS_Visual_Programmer
                 // If the saved model is not in the list, the first model is selected and the
                 // config file is rewritten with the first entry.
                 Machine_sel_index = 0;
-                config_ini_file.File_WriteString(IniCommon.config_node[4], IniCommon.ui_config_table[1], conld, config_path);
+                config_ini_file.File_WriteString(IniCommon.config_node[4], IniCommon.ui_config_table[1], first_chip_type, config_path);
             }
             // This fires comboBox_chip_sel_SelectedIndexChanged, which saves the model. With an
             // empty model list, index 0 is out of range and the setter throws.
@@ -3018,7 +3018,7 @@ namespace JS_Visual_Programmer
             }
 
             //烧录下载控制操作
-            skinProgressBar_course.Value = 0;                //烧录进度条初始化
+            progressBar_course.Value = 0;                //烧录进度条初始化
             // The flag is set before ControlDisable so Send is disabled as well, and before
             // start_dawnload, which reads and clears it.
             BootUpgradeStatu = true;
@@ -3236,7 +3236,7 @@ namespace JS_Visual_Programmer
             //读取芯片列表ini文件
             string iniPath = IniCommon.config_node[1] + config_ini_file.File_ReadString(IniCommon.config_node[4], IniCommon.ui_config_table[0], config_path) + IniCommon.config_node[2];
 
-            string conld = config_ini_file.File_ReadString(iniPath, IniCommon.ui_config_chip_sel_table[1], chip_core_config_path);
+            string first_chip_type = config_ini_file.File_ReadString(iniPath, IniCommon.ui_config_chip_sel_table[1], chip_core_config_path);
 
 
             comboBox_chip_sel.Items.Clear();
@@ -3268,7 +3268,7 @@ namespace JS_Visual_Programmer
             if (-1 == Machine_sel_index)
             {
                 Machine_sel_index = 0;
-                config_ini_file.File_WriteString(IniCommon.config_node[4], IniCommon.ui_config_table[1], conld, config_path);
+                config_ini_file.File_WriteString(IniCommon.config_node[4], IniCommon.ui_config_table[1], first_chip_type, config_path);
             }
             comboBox_chip_sel.SelectedIndex = Machine_sel_index;
             // The chip id is read again for the series that ends up selected.
@@ -3283,7 +3283,7 @@ namespace JS_Visual_Programmer
             }
         }
 
-        private void skinProgressBar_course_Click(object sender, EventArgs e)
+        private void progressBar_course_Click(object sender, EventArgs e)
         {
 
         }

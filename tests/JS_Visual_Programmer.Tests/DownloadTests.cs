@@ -19,7 +19,7 @@ namespace JS_Visual_Programmer.Tests
                 string bin = Harness.WriteBin("TS32F020A", 0x1001);
                 Harness.SelectBin(form, bin);
                 Harness.DownloadSucceeds(form);
-                Assert.Equal(100, Harness.Field<ProgressBar>(form, "skinProgressBar_course").Value);
+                Assert.Equal(100, Harness.Field<ProgressBar>(form, "progressBar_course").Value);
 
                 byte[] storage = HIDDevice.Storage;
                 // Command block: 13 steps of the TS32FX full download, series name at byte 60.
