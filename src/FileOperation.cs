@@ -39,13 +39,13 @@ namespace JS_Visual_Programmer
         {
             IniFileOperate operateFile = new IniFileOperate(filepatch);
 
-            int ui_config_chip_series_sel = operateFile.ReadInteger(IniCommon.config_node[3], IniCommon.ui_config_protocol_sel_table[0], 0);
-            this.config_name_num[2] = ui_config_chip_series_sel;
+            int ui_config_protocol_sel = operateFile.ReadInteger(IniCommon.config_node[3], IniCommon.ui_config_protocol_sel_table[0], 0);
+            this.config_name_num[2] = ui_config_protocol_sel;
 
             // Sized from the stored count, as in Get_ChipSeriesName, so no names from an earlier
             // call remain.
-            this.config_protocol_name = new string[ui_config_chip_series_sel];
-            for (int num = 0; num < ui_config_chip_series_sel; num++)
+            this.config_protocol_name = new string[ui_config_protocol_sel];
+            for (int num = 0; num < ui_config_protocol_sel; num++)
             {
                 config_protocol_name[num] = operateFile.ReadString(IniCommon.config_node[3], IniCommon.ui_config_protocol_sel_table[num + 1], null);
             }
@@ -88,13 +88,12 @@ namespace JS_Visual_Programmer
             IniFileOperate operateFile = new IniFileOperate(filepatch);
             // Falls back to "0" when the key is absent, so a missing entry parses to 0 rather than
             // throwing.
-            string IdentVlaue = operateFile.ReadString(Section, Ident, Convert.ToString(0));
+            string IdentVlaue = operateFile.ReadString(Section, Ident, "0");
             try
             {
                 // Parses base 16, e.g. "1F" gives 31; a value above 7FFFFFFF or text that is not
                 // hex throws and lands in the catch.
-                int num = Convert.ToInt32(IdentVlaue, 16);
-                return num;
+                return Convert.ToInt32(IdentVlaue, 16);
 
             }
             catch (Exception e)

@@ -982,7 +982,7 @@ namespace JS_Visual_Programmer
             else
             {
                 // Each message gets a time prefix; callers supply their own line ending.
-                textBox_InputMessage.AppendText(DateTime.Now.ToLongTimeString().ToString() + " : ");
+                textBox_InputMessage.AppendText(DateTime.Now.ToLongTimeString() + " : ");
                 textBox_InputMessage.AppendText(str);
             }
         }
@@ -1235,8 +1235,7 @@ namespace JS_Visual_Programmer
             {
                 chip_name = chip_name + Convert.ToChar(file_header_arr[i]);
             }
-            byte data;
-            data = (byte)((file_header_arr[chip_name_length]) / 10);
+            byte data = (byte)((file_header_arr[chip_name_length]) / 10);
             str2 += Convert.ToString(data);
             data = (byte)((file_header_arr[chip_name_length]) % 10);
             str2 += Convert.ToString(data);
@@ -1245,9 +1244,8 @@ namespace JS_Visual_Programmer
             // JSH300X shares the TS32FX value, so it skips this check as well.
             if(GetCurChipID() != (uint)TYPE_ENUM_CHIP_ID.CHIP_ID_TS32FX && GetCurChipID() != (uint)TYPE_ENUM_CHIP_ID.CHIP_ID_JS32L010)
             {
-                uint chip_id = 0;
                 // Bytes 12 and 13 form the id high byte first, so 0xC1 and 0x00 give 0xC100.
-                chip_id = (((uint)(file_header_arr[12])) << 8) | ((uint)file_header_arr[13]);
+                uint chip_id = ((uint)file_header_arr[12] << 8) | file_header_arr[13];
                 if(chip_id != GetCurChipID())
                 {
                     // On any mismatch the checksum label goes back to the grey placeholder, so a
@@ -1332,8 +1330,7 @@ namespace JS_Visual_Programmer
             }
 
             //固件版本显示
-            string[] getstr;
-            getstr = str.Split(' ');
+            string[] getstr = str.Split(' ');
             // The version shown is the fourth space-separated word of that block.
             label_FileVersions.Text = getstr[3];
             stream.Close();
@@ -1347,10 +1344,9 @@ namespace JS_Visual_Programmer
         /// <param name="m"></param>
         protected override void WndProc(ref Message m)
         {
-            int msg = m.Msg;
             // WM_DEVICECHANGE (0x0219) arrives for any device being plugged in or removed, so the
             // programmer list is rescanned every time.
-            if (msg == WM_DEVICE_CHANGE)
+            if (m.Msg == WM_DEVICE_CHANGE)
             {
                 gDeviceList.Clear();
                 gDeviceList = ProcessDownload.Scan();
@@ -1431,13 +1427,11 @@ namespace JS_Visual_Programmer
             chip_core_config_path = dir + @"\Driver\" + comboBox_chip_core_sel.Text + @"\" + comboBox_chip_core_sel.Text + @"_config.cfg";
             if ("" != comboBox_chip_series_sel.Text)
             {
-                int index = 0;
-                uint chip_id = 0xFFFFFFFF;
-                index = comboBox_chip_series_sel.Items.IndexOf(comboBox_chip_series_sel.Text);
+                int index = comboBox_chip_series_sel.Items.IndexOf(comboBox_chip_series_sel.Text);
                 // Flag keys are looked up by 1-based series position. A series text missing from
                 // the list gives IndexOf -1 and therefore key 0.
                 index++;
-                chip_id = (uint)config_ini_file.File_ReadHex(IniCommon.config_node[10], IniCommon.ui_config_chip_flag_table[index], chip_core_config_path);
+                uint chip_id = (uint)config_ini_file.File_ReadHex(IniCommon.config_node[10], IniCommon.ui_config_chip_flag_table[index], chip_core_config_path);
                 SetCurChipId(chip_id);
             }
         }
@@ -1643,16 +1637,14 @@ namespace JS_Visual_Programmer
                 temp_length = 19;
             }
 
-            uint temp = 0;
-            temp = (uint)chip_core_type;
+            uint temp = (uint)chip_core_type;
             // The core type is written low byte first into bytes 28 to 31.
             TempArr[28] = (byte)(temp & 0xFF);
             TempArr[29] = (byte)((temp >> 8) & 0xFF);
             TempArr[30] = (byte)((temp >> 16) & 0xFF);
             TempArr[31] = (byte)((temp >> 24) & 0xFF);
 
-            char[] s = new char[temp_length];
-            s = config_chip_core.ToCharArray();
+            char[] s = config_chip_core.ToCharArray();
             for (i = 0; i < temp_length; i++)
             {
                 TempArr[32 + i] = Convert.ToByte(s[i] & 0xFF);
@@ -1673,13 +1665,12 @@ namespace JS_Visual_Programmer
             {
                 temp_length = 23;
             }
-            char[] t = new char[temp_length];
             TempArr[56] = 0;
             TempArr[57] = 0;
             TempArr[58] = 0;
             TempArr[59] = 0;
 
-            t = comboBox_chip_series_sel.Text.ToCharArray();
+            char[] t = comboBox_chip_series_sel.Text.ToCharArray();
             // Byte 56 is 1 only for series names starting with "TS". The series name needs at
             // least two characters here; a shorter one throws, which start_dawnload catches and
             // reports as a bin file open failure.
@@ -1761,7 +1752,7 @@ namespace JS_Visual_Programmer
 
             // The next slot starts after this file, rounded up to whole 4096-byte blocks. For
             // example, a start of 8192 and a length of 5000 give 8192 + 8192 = 16384.
-            offset += (filelen + 4095) / (4096) * (4096);
+            offset += (filelen + 4095) / 4096 * 4096;
             // The end must stay below 256 * 16 * 1024 = 4,194,304 bytes.
             if ((uint)offset >= (256 * 16 * 1024)) //超出范围
             {
@@ -1878,9 +1869,9 @@ namespace JS_Visual_Programmer
             // NVR length of 1536 gives code starting at byte 1552, 18448 bytes long. A file
             // shorter than header plus NVR gives a negative length and throws, which
             // start_dawnload catches.
-            int Len = (BinBuf.Length - (bin_file_nvr_len + (0 + 16)));
+            int Len = (BinBuf.Length - (bin_file_nvr_len + 16));
             CodeBuf = new byte[Len];
-            Array.Copy(BinBuf, (bin_file_nvr_len + (0 + 16)), CodeBuf, 0, Len);
+            Array.Copy(BinBuf, (bin_file_nvr_len + 16), CodeBuf, 0, Len);
 
             //计算CRC
             uint temp_crc = CRC32(CodeBuf, 0, (uint)Len);
@@ -1891,11 +1882,11 @@ namespace JS_Visual_Programmer
             // checksum of everything after the header, computed the same way as in BinFileCheck.
             if (GetCurChipID() == (uint)TYPE_ENUM_CHIP_ID.CHIP_ID_TS32FX)
             {
-                check_crc = (UInt32)CRC32(BinBuf, 16, (uint)(BinBuf.Length - 16 - 32));
+                check_crc = CRC32(BinBuf, 16, (uint)(BinBuf.Length - 16 - 32));
             }
             else
             {
-                check_crc = (UInt32)CRC32(BinBuf, 16, (uint)(BinBuf.Length - 16));
+                check_crc = CRC32(BinBuf, 16, (uint)(BinBuf.Length - 16));
             }
 
             label_check_sel.Text = check_crc.ToString("X8");
@@ -1962,9 +1953,8 @@ namespace JS_Visual_Programmer
         /// <returns></returns>
         public bool GetTable()
         {
-            int i = 4;
             //判断头文件中是否有缺失的文件
-            for (i = 0; i < 4; i++)
+            for (int i = 0; i < 4; i++)
             {
                 // All four slots must be set before the table is sent; the CRC below covers
                 // exactly those 16 bytes.
@@ -1976,7 +1966,7 @@ namespace JS_Visual_Programmer
             }
 
             //计算table CRC
-            uint temp_crc = CRC32(table, 0, (uint)4 * 4);
+            uint temp_crc = CRC32(table, 0, 4 * 4);
             //写入table
             if (!ProcessDownload.GetFile(TYPE_DOWNLOADE_FILE_INDEX.FLASH_FILE_TABLE, temp_crc, table))
             {
@@ -2761,11 +2751,10 @@ namespace JS_Visual_Programmer
             //打开*.bin文件，并进行检测
             if (open.ShowDialog() == DialogResult.OK)
             {
-                string buff = open.FileName;                         //初始化文件名
                 // The path is shown even if the check fails, but it is saved to the config file
                 // only after the check passes.
                 comboBox_load_bin_file.Text = open.FileName;         //显示文件名
-                if (!BinFileCheck(buff))   //文件检测函数
+                if (!BinFileCheck(open.FileName))   //文件检测函数
                 {
                     TextPrint("选择的bin文件格式错误！\r\n");
                     return;
@@ -2873,12 +2862,10 @@ namespace JS_Visual_Programmer
             // empty model list, index 0 is out of range and the setter throws.
             comboBox_chip_sel.SelectedIndex = Machine_sel_index;
 
-            int index = 0;
-            uint chip_id = 0xFFFFFFFF;
-            index = comboBox_chip_series_sel.Items.IndexOf(comboBox_chip_series_sel.Text);
+            int index = comboBox_chip_series_sel.Items.IndexOf(comboBox_chip_series_sel.Text);
             // This uses the same 1-based series lookup as init_combobox_chip_core.
             index++;
-            chip_id = (uint)config_ini_file.File_ReadHex(IniCommon.config_node[10], IniCommon.ui_config_chip_flag_table[index], chip_core_config_path);
+            uint chip_id = (uint)config_ini_file.File_ReadHex(IniCommon.config_node[10], IniCommon.ui_config_chip_flag_table[index], chip_core_config_path);
             SetCurChipId(chip_id);
         }
 
@@ -3057,7 +3044,7 @@ namespace JS_Visual_Programmer
             save.Filter = "TEXT文件|*.txt";                         //保存文件类型：*.txt
             if (save.ShowDialog() == DialogResult.OK && save.FileName.Length > 0)       //确定现实保存文件对话框
             {
-                string fileName = save.FileName.ToString();         //获取文件文件名面
+                string fileName = save.FileName;         //获取文件文件名面
                 StreamWriter sw = new StreamWriter(fileName);       //文件输出流绑定：文件流
                 sw.Write(textBox_InputMessage.Text);                //文件输出流写入：文本信息
                 sw.Close();
@@ -3274,11 +3261,9 @@ namespace JS_Visual_Programmer
             // The chip id is read again for the series that ends up selected.
             if ("" != comboBox_chip_series_sel.Text)
             {
-                int index = 0;
-                uint chip_id = 0xFFFFFFFF;
-                index = comboBox_chip_series_sel.Items.IndexOf(comboBox_chip_series_sel.Text);
+                int index = comboBox_chip_series_sel.Items.IndexOf(comboBox_chip_series_sel.Text);
                 index++;
-                chip_id = (uint)config_ini_file.File_ReadHex(IniCommon.config_node[10], IniCommon.ui_config_chip_flag_table[index], chip_core_config_path);
+                uint chip_id = (uint)config_ini_file.File_ReadHex(IniCommon.config_node[10], IniCommon.ui_config_chip_flag_table[index], chip_core_config_path);
                 SetCurChipId(chip_id);
             }
         }
