@@ -1422,9 +1422,8 @@ namespace JS_Visual_Programmer
                 }
             }
 
-            // The path is rebuilt from the selected core, as the event above has already set it;
-            // the saved name may be empty or match the listed core by prefix only.
-            chip_core_config_path = dir + @"\Driver\" + comboBox_chip_core_sel.Text + @"\" + comboBox_chip_core_sel.Text + @"_config.cfg";
+            // The selection above has set chip_core_config_path from the selected core, though the
+            // saved name may be empty or match the listed core by prefix only.
             if ("" != comboBox_chip_series_sel.Text)
             {
                 int index = comboBox_chip_series_sel.Items.IndexOf(comboBox_chip_series_sel.Text);
