@@ -904,10 +904,11 @@ namespace JS_Visual_Programmer
                     {
                         for (int i = 0; i < gDeviceList.Count; i++)
                         {
-                            if (!cmbDeviceList.Items.Contains(gDeviceList[i].product + "(" + gDeviceList[i].serialNumber + ")"))
+                            //在下拉列表中显示该设备信息：产品名 + (序列号)
+                            string item = gDeviceList[i].product + "(" + gDeviceList[i].serialNumber + ")";
+                            if (!cmbDeviceList.Items.Contains(item))
                             {
-                                //在下拉列表中显示该设备信息：产品名 + (序列号)
-                                cmbDeviceList.Items.Add(gDeviceList[i].product + "(" + gDeviceList[i].serialNumber + ")");
+                                cmbDeviceList.Items.Add(item);
                             }
                         }
                     }
