@@ -436,7 +436,7 @@ namespace JS_Visual_Programmer
                 }
                 if (FileWrite(textBox_programmer_count.Text, TYPE_ENCRYPT.NUMBER))
                 {
-                    num = Convert.ToUInt32(textBox_programmer_count.Text);
+                    num = (uint)count;
                 }
 
             }
